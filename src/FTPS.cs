@@ -62,6 +62,7 @@ namespace FTPS_For_Nav_DLL
             if (IsConnected)
             {
                 client.Close();
+                IsConnected = false;
                 return true;
             }
             else
