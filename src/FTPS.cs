@@ -48,7 +48,8 @@ namespace FTPS_For_Nav_DLL
             catch
             {
                 // Any failure, whether in connecting or logging in, is reported only as false; the
-                // exception detail is dropped.
+                // exception detail is dropped, and a connection the failed login left open is closed.
+                try { client.Close(); } catch { }
                 IsConnected = false;
                 return false;
             }
